@@ -117,8 +117,8 @@ namespace Rhubarb_Shared.Pages
                 foreach (var dm in client.GetDms())
                 {
                     builder.OpenComponent<MessageComponent>(18);
-                    builder.AddAttribute(19, "@Dm", dm);
-                    builder.AddAttribute(20, "@CurrentDM", SubCategory);
+                    builder.AddAttribute(19, "Dm", dm);
+                    builder.AddAttribute(20, "CurrentDM", SubCategory);
                     builder.CloseComponent();
                 }
             }
@@ -195,6 +195,11 @@ namespace Rhubarb_Shared.Pages
                     builder.OpenComponent<UsersRelations>(4);
                     builder.CloseComponent();
                 }
+                else if (IsCreateDM)
+                {
+                    builder.OpenComponent<Elements.CreateDM>(7);
+                    builder.CloseComponent();
+                }
                 else
                 {
                     builder.OpenComponent<UserDM>(5);
@@ -229,7 +234,7 @@ namespace Rhubarb_Shared.Pages
         }
         public void CreateDM()
         {
-            
+            nav.NavigateTo("/Client/@messages/createdm");
         }
 
         public float StoragePresent

@@ -60,13 +60,10 @@ namespace RhubarbCloudClient
             {
                 return Task.FromResult(new ServerResponse { Error = true, MSG = "API.InvalidLogin" });
             }
-            if (!string.IsNullOrEmpty(found.Code) && string.IsNullOrEmpty(login.Code))
-            {
-                return Task.FromResult(new ServerResponse { Error = true, MSG = "API.NeedsCode" });
-            }
             if (!string.IsNullOrEmpty(found.Code) && found.Code != login.Code)
             {
-                return Task.FromResult(new ServerResponse { Error = true, MSG = "API.InvalidCode" });
+                var answer = string.IsNullOrEmpty(login.Code) ? "API.NeedsCode" : "API.InvalidCode";
+                return Task.FromResult(new ServerResponse { Error = true, MSG = answer });
             }
             account = found;
             User = new PrivateUser { UserName = found.UserName, UsedBytes = found.UsedBytes, TotalBytes = found.TotalBytes };
@@ -93,10 +90,14 @@ namespace RhubarbCloudClient
 
         public IEnumerable<DMManaged> GetDms()
         {
+            if (account == null)
+            {
+                return Enumerable.Empty<DMManaged>();
+            }
+            var self = account.UserName;
             lock (server)
             {
-                return server.Dms.Where(dm => account != null && dm.Users.Contains(account.UserName))
-                    .Select(dm => new DMManaged(server, dm, account.UserName)).ToList();
+                return server.Dms.Where(dm => dm.Users.Contains(self)).Select(dm => new DMManaged(server, dm, self)).ToList();
             }
         }
 

@@ -52,6 +52,7 @@ namespace Rhubarb_Shared.Tests
             Open("@me").Find(".RElementeBar .text-center[style*=cursor]").Click();
             Assert.Equal("/Client/@me/storage", Path);
             var cut = Open("@me", "storage");
+            Assert.Equal("/Client/@me/storage", Path);
             Assert.Equal(new[] { "3 GB free of 4 GB" }, ActiveEntries(cut));
             Assert.True(cut.HasComponent<UserStorage>());
             Assert.False(cut.HasComponent<UserSettings>());

@@ -37,12 +37,14 @@ namespace Rhubarb_Shared.Elements
                 user.BindDataUpdate((data) =>
                 {
                     dmName = data.UserName;
+                    InvokeAsync(StateHasChanged);
                 });
                 assetLoc = await Dm.DMAsset();
                 user.BindStatusUpdate((data) =>
                 {
                     userStatus = data.Status;
                     currentSession = data.CustomStatusMsg;
+                    InvokeAsync(StateHasChanged);
                 });
             }
         }

@@ -287,6 +287,7 @@ namespace Rhubarb_Shared.Pages
             if (Category?.ToLower() == "@me")
             {
                 LocalUserLoad();
+                return;
             }
             if (Category?.ToLower() == "@messages")
             {

@@ -162,7 +162,7 @@ namespace Rhubarb_Shared.Pages
             builder.OpenElement(10, "div");
             builder.AddAttribute(11, "class", "progress-bar");
             builder.AddAttribute(12, "role", "progressbar");
-            builder.AddAttribute(13, "style", "width: " + StoragePresent.ToString() + "%");
+            builder.AddAttribute(13, "style", "width: " + StoragePercent.ToString() + "%");
             builder.CloseElement();
             builder.CloseElement();
             builder.CloseElement();
@@ -237,18 +237,18 @@ namespace Rhubarb_Shared.Pages
             nav.NavigateTo("/Client/@messages/createdm");
         }
 
-        public float StoragePresent
+        public float StoragePercent
         {
             get
             {
                 try
                 {
-                    float present = ((float)(client.User?.UsedBytes ?? 0)) / ((float)(client.User?.TotalBytes ?? 0) ) * 100;
-                    if (float.IsInfinity(present))
+                    float percent = (float)(client.User?.UsedBytes ?? 0) / (client.User?.TotalBytes ?? 0) * 100;
+                    if (float.IsInfinity(percent))
                     {
-                        present = 0;
+                        percent = 0;
                     }
-                    return present;
+                    return percent;
                 }
                 catch
                 {
@@ -276,9 +276,9 @@ namespace Rhubarb_Shared.Pages
         {
             Console.WriteLine("LocalUserLoad");
         }
-        public void LoadGorup()
+        public void LoadGroup()
         {
-            Console.WriteLine("LoadGorup");
+            Console.WriteLine("LoadGroup");
         }
 
         public void LoadDataInit()
@@ -296,7 +296,7 @@ namespace Rhubarb_Shared.Pages
             }
             if (client.IsPartOfGroup(Category))
             {
-                LoadGorup();
+                LoadGroup();
                 return;
             }
             this.nav.NavigateTo("/Client/@me");

@@ -114,7 +114,7 @@ public class LoginScreen : ComponentBase
             builder.AddAttribute(25, "style", LabelStyle);
             builder.OpenElement(26, "a");
             builder.AddAttribute(27, "class", "text-black-50");
-            builder.AddAttribute(28, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ForgotPasswowrd));
+            builder.AddAttribute(28, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ForgotPassword));
             builder.AddContent(29, loc.GetLocalString("Programs.Login.Forgot password"));
             builder.CloseElement();
             builder.CloseElement();
@@ -184,7 +184,7 @@ public class LoginScreen : ComponentBase
             nav.NavigateTo("/Client", false);
     }
 
-    async Task ForgotPasswowrd()
+    async Task ForgotPassword()
     {
 
         if (loading)

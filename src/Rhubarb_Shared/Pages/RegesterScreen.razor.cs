@@ -14,7 +14,7 @@ namespace Rhubarb_Shared.Pages
     public class RegesterScreen : ComponentBase
     {
         bool loading;
-        public RhubarbCloudClient.Model.RUserRegistration regerstraitionModel
+        public RhubarbCloudClient.Model.RUserRegistration registrationModel
             = new RhubarbCloudClient.Model.RUserRegistration();
         public string confPassword;
         bool error;
@@ -26,14 +26,14 @@ namespace Rhubarb_Shared.Pages
                 return;
             }
             loading = true;
-            if(confPassword != regerstraitionModel.Password)
+            if(confPassword != registrationModel.Password)
             {
                 error = true;
                 msg = "Programs.Login.MatchPassword";
                 loading = false;
                 return;
             }
-            var data = await client.RegisterAccount(regerstraitionModel);
+            var data = await client.RegisterAccount(registrationModel);
             error = true;
             msg = data?.Data ?? "API.Email.Sent";
             loading = false;
@@ -79,7 +79,7 @@ namespace Rhubarb_Shared.Pages
             builder.OpenElement(9, "div");
             builder.AddAttribute(10, "class", "card-body p-5 text-center");
             builder.OpenComponent<EditForm>(11);
-            builder.AddAttribute(12, "Model", regerstraitionModel);
+            builder.AddAttribute(12, "Model", registrationModel);
             builder.AddAttribute(13, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, OnValidSubmit));
             builder.AddAttribute(14, "ChildContent", (RenderFragment<EditContext>)(context => RenderForm));
             builder.CloseComponent();
@@ -118,18 +118,18 @@ namespace Rhubarb_Shared.Pages
 
             builder.OpenRegion(10);
             RenderField(builder, "typeUserNameX", null, loc.GetLocalString("Programs.Login.Username"), false,
-                regerstraitionModel.UserName, value => regerstraitionModel.UserName = value, () => regerstraitionModel.UserName, true);
+                registrationModel.UserName, value => registrationModel.UserName = value, () => registrationModel.UserName, true);
             builder.CloseRegion();
 
             builder.OpenRegion(11);
             RenderField(builder, "typeEmailX", "email", loc.GetLocalString("Programs.Login.Email"), false,
-                regerstraitionModel.Email, value => regerstraitionModel.Email = value, () => regerstraitionModel.Email, true);
+                registrationModel.Email, value => registrationModel.Email = value, () => registrationModel.Email, true);
             builder.CloseRegion();
 
             builder.OpenRegion(12);
             RenderField(builder, "typePasswordX", "password",
                 error ? loc.GetLocalString(msg) : loc.GetLocalString("Programs.Login.Password"), error,
-                regerstraitionModel.Password, value => regerstraitionModel.Password = value, () => regerstraitionModel.Password, true);
+                registrationModel.Password, value => registrationModel.Password = value, () => registrationModel.Password, true);
             builder.CloseRegion();
 
             builder.OpenRegion(13);

@@ -30,7 +30,7 @@ namespace Rhubarb_Shared.Pages
         protected override async Task OnAfterRenderAsync(bool firstRender)
         {
             await base.OnAfterRenderAsync(firstRender);
-            this.client.OnLogin += (PrivateUser use) => this.nav.NavigateTo("/Client/@me");
+            this.client.OnLogin += (PrivateUser user) => this.nav.NavigateTo("/Client/@me");
             if (this.client.IsLogin) this.nav.NavigateTo("/Client/@me");
             if( this.client.IsOnline) this.nav.NavigateTo("/login");
         }
